@@ -29,7 +29,7 @@ public class PlayerMovement_Training : MonoBehaviour
     public Text countdownText;
 
     int trainingDone;
-    string trainingDoneS;
+    string trainingDoneS = "trainingDone";
 
     public GameObject startTraining;
     public GameObject startTest;

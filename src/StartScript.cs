@@ -9,7 +9,7 @@ public class StartScript : MonoBehaviour
     Rigidbody2D rb;
     Animator anim;
     int trainingDone;
-    string trainingDoneS;
+    string trainingDoneS = "trainingDone";
 
     // Start is called before the first frame update
     void Start()
