@@ -143,6 +143,11 @@ public class PlayerMovement_Training : MonoBehaviour
         else
         {
             stopped = true;
+            // A countdown still running from an earlier entry is stopped, so only one runs.
+            if (countdownText.text != string.Empty)
+            {
+                StopCoroutine("InsideCollider" + level);
+            }
             // Picks the coroutine by name, which is only checked at run time. level must match an
             // existing InsideCollider method.
             StartCoroutine("InsideCollider" + level);

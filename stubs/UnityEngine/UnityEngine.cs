@@ -78,7 +78,12 @@ namespace UnityEngine
         public void StartCoroutine(string methodName)
         {
             var method = GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-            StartCoroutine((IEnumerator)method.Invoke(this, null));
+            PlayerLoop.Resume(new PlayerLoop.Routine { owner = this, steps = (IEnumerator)method.Invoke(this, null), name = methodName });
+        }
+
+        public void StopCoroutine(string methodName)
+        {
+            PlayerLoop.routines.RemoveAll(r => r.owner == this && r.name == methodName);
         }
     }
 
@@ -278,7 +283,7 @@ namespace UnityEngine
         public static readonly List<GameObject> objects = new List<GameObject>();
         public static string scene;
         internal static string pending;
-        static readonly List<Routine> routines = new List<Routine>();
+        internal static readonly List<Routine> routines = new List<Routine>();
         static readonly List<(GameObject, GameObject, string)> contacts = new List<(GameObject, GameObject, string)>();
         static double time;
 
@@ -286,6 +291,7 @@ namespace UnityEngine
         {
             public MonoBehaviour owner;
             public IEnumerator steps;
+            public string name;
             public double resumeAt;
         }
 
