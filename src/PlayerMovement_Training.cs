@@ -115,15 +115,14 @@ public class PlayerMovement_Training : MonoBehaviour
 
     void FixedUpdate()
     {
-        // Vertical input drives y and Horizontal drives x, despite the names.
-        float forceSide = Input.GetAxis("Vertical") * thrustUp;
-        float forceUp = Input.GetAxis("Horizontal") * thrustSide;
+        float forceUp = Input.GetAxis("Vertical") * thrustUp;
+        float forceSide = Input.GetAxis("Horizontal") * thrustSide;
 
-        Vector2 vectorSide = new Vector2(0, forceSide);
-        Vector2 vectorUp = new Vector2(forceUp, 0);
+        Vector2 vectorUp = new Vector2(0, forceUp);
+        Vector2 vectorSide = new Vector2(forceSide, 0);
         // Thrust is applied twice, so force grows with its square. Axis 1 with thrustUp 3 gives 9.
-        rb.AddForce(vectorSide * thrustUp);
-        rb.AddForce(vectorUp * thrustSide);
+        rb.AddForce(vectorUp * thrustUp);
+        rb.AddForce(vectorSide * thrustSide);
 
 
         // Spins by x velocity in degrees per physics step, which gives a rolling look.
