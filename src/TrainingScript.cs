@@ -8,9 +8,9 @@ public class TrainingScript : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        StartCoroutine(Example());
+        StartCoroutine(OpenTraining());
     }
-    IEnumerator Example()
+    IEnumerator OpenTraining()
     {
         // Waits half a second, then opens the training scene.
         yield return new WaitForSeconds(0.5f);
