@@ -78,17 +78,17 @@ public class PlayerMovement_Training : MonoBehaviour
 
         // Touch Control
 
-        for (int x = 0; x < Input.touchCount; x++)
+        for (int i = 0; i < Input.touchCount; i++)
         {
             // Only the first frame of each touch counts, so one tap gives one push, however long
             // it is held.
-            if (Input.GetTouch(x).phase == TouchPhase.Began)
+            if (Input.GetTouch(i).phase == TouchPhase.Began)
             {
                 // With x/width from 0 to 1, the side push runs from -1 at the left edge to +1 at
                 // the right edge. At a quarter width it is -0.71 with an up push of 0.71.
-                cosPosXpi = Mathf.Cos((Input.GetTouch(x).position.x / screenWidth) * Mathf.PI) * -1f;
+                cosPosXpi = Mathf.Cos((Input.GetTouch(i).position.x / screenWidth) * Mathf.PI) * -1f;
                 // The up push is 0 at either edge and 1 in the centre.
-                sinPosXpi = Mathf.Sin((Input.GetTouch(x).position.x / screenWidth) * Mathf.PI);
+                sinPosXpi = Mathf.Sin((Input.GetTouch(i).position.x / screenWidth) * Mathf.PI);
                 Vector2 touchSide = new Vector2(cosPosXpi, 0f);
                 Vector2 touchUp = new Vector2(0, sinPosXpi);
                 rb.AddForce(touchSide * thrustTouchSide);
