@@ -70,7 +70,7 @@ public class GameTests
         StartTraining();
         Touch(TouchPhase.Began);
         PlayerLoop.Frame();
-        Assert.Equal(-0.7071f * 300 / 60, Ball.velocity.x, 2);
+        Assert.Equal(-0.7071f * 300 * PlayerLoop.frameTime, Ball.velocity.x, 2);
         Assert.True(Ball.velocity.y > 0);
     }
 
@@ -83,7 +83,7 @@ public class GameTests
         {
             Touch(TouchPhase.Stationary);
         }
-        Assert.Equal(-0.7071f * 300 / 60, Ball.velocity.x, 2);
+        Assert.Equal(-0.7071f * 300 * PlayerLoop.frameTime, Ball.velocity.x, 2);
     }
 
     [Fact]
@@ -163,9 +163,9 @@ public class GameTests
         StartTraining();
         PlayerLoop.Run(1);
         PlayerLoop.Contact(Find("Ball"), Find("Wall"), true);
-        PlayerLoop.Run(2 / 60f);
+        PlayerLoop.Run(2 * PlayerLoop.frameTime);
         Assert.Equal(new Vector2(0, 0), Ball.position);
-        Assert.Equal(-9.81f / 60, Ball.velocity.y, 3);
+        Assert.Equal(-9.81f * PlayerLoop.frameTime, Ball.velocity.y, 3);
     }
 
     [Fact]
